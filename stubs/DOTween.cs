@@ -10,9 +10,9 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum PathType { Linear, CatmullRom }
+	public enum PathType { CatmullRom }
 
-	public class Tween
+	public class Tweener
 	{
 		internal Object m_Target;
 		internal float m_Duration;
@@ -21,13 +21,9 @@ namespace DG.Tweening
 		internal TweenCallback m_OnComplete;
 	}
 
-	public class Tweener : Tween
-	{
-	}
-
 	public static class TweenSettingsExtensions
 	{
-		public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween
+		public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tweener
 		{
 			tween.m_OnComplete = action;
 			return tween;
@@ -54,7 +50,7 @@ namespace DG.Tweening
 			return DOTween.To(target, duration, t => target.localScale = Vector3.Lerp(start, Vector3.one * endValue, t));
 		}
 
-		public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear)
+		public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType)
 		{
 			var points = path.Prepend(target.position).ToArray();
 			return DOTween.To(target, duration, t =>
@@ -74,7 +70,7 @@ namespace DG.Tweening
 
 	public static class DOTween
 	{
-		internal static readonly List<Tween> s_Tweens = new List<Tween>();
+		internal static readonly List<Tweener> s_Tweens = new List<Tweener>();
 
 		internal static Tweener To(Object target, float duration, Action<float> apply)
 		{

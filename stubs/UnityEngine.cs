@@ -60,7 +60,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)m_Components[0];
-		public bool activeSelf => m_Active;
 		public bool activeInHierarchy => m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
