@@ -70,17 +70,17 @@ public class EnemiesController : MonoBehaviour
 				m_EnemySpawned++;
                 var enemy = Instantiate(m_GameProcessController.m_EnemyPrefab);
 				// Only every third spawn can be shielded, and only on the left branch; the chance
-				// rises before the roll and is capped after it.
+				// rises and is capped before the roll.
 				if (m_EnemySpawned % 3 == 0)
 				{
 					m_TwoHealthEnemyChance += m_GameProcessController.m_Balance.m_TwoHealthEnemyChanceInc;
-					if (UnityEngine.Random.value < m_TwoHealthEnemyChance)
-					{
-						enemy.m_Health = 2;
-					}
 					if (m_TwoHealthEnemyChance > m_GameProcessController.m_Balance.m_MaxTwoHealthEnemyChance)
 					{
 						m_TwoHealthEnemyChance = m_GameProcessController.m_Balance.m_MaxTwoHealthEnemyChance;
+					}
+					if (UnityEngine.Random.value < m_TwoHealthEnemyChance)
+					{
+						enemy.m_Health = 2;
 					}
 				}
 
@@ -213,7 +213,7 @@ public class EnemiesController : MonoBehaviour
 			en.AttackMotion();
 
 			var tween = m_GameProcessController.m_Player.m_CurrentPosition == Position.Left ?
-				en.transform.DOMove(leftPositions[2].position, m_AppearanceTime)
+				en.transform.DOMove(leftPositions[2].position, m_GameProcessController.m_Player.m_AttackTime)
 				: en.transform.DOMove(rightPositions[2].position, m_GameProcessController.m_Player.m_AttackTime);
 			// Controls stay off until the lunge tween finishes and OnPlayerKilled runs.
 			m_GameProcessController.DisableControls();
@@ -245,8 +245,7 @@ public class EnemiesController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only enemies at m_RoundsAlive 2 can be struck; RemoveAt does not step i back, so the next
-	/// enemy is skipped this pass.
+	/// Only enemies at m_RoundsAlive 2 can be struck; each of them takes the hit.
 	/// </summary>
 	public void HandleHit(List<Enemy> enemies)
 	{
@@ -261,6 +260,7 @@ public class EnemiesController : MonoBehaviour
 				if (enemy.m_Health == 0)
 				{
 					enemies.RemoveAt(i);
+					i--;
 					m_GameProcessController.OnEnemyKill(enemy);
 					enemy.Kill();
 				}

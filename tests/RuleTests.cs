@@ -11,7 +11,7 @@ public class RuleTests
 	static EnemiesController Spawner(float twoHealthChance, int enemiesBeforeBonus = 30)
 	{
 		var gpc = Phone.Start();
-		gpc.m_Balance.m_TwoHealthEnemyChance = twoHealthChance;
+		gpc.m_Balance.m_TwoHealthEnemyChance = gpc.m_Balance.m_MaxTwoHealthEnemyChance = twoHealthChance;
 		gpc.m_Balance.m_EnemiesBeforeBonus = enemiesBeforeBonus;
 		gpc.m_EnemiesController.Reset();
 		return gpc.m_EnemiesController;
@@ -37,18 +37,18 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void A_shielded_enemy_in_the_strike_zone_takes_two_hits()
+	public void A_strike_hits_every_enemy_in_the_strike_zone_and_a_shielded_one_takes_two_hits()
 	{
 		var enemies = Spawner(1);
-		Spawn(enemies, Position.Right, Position.Right, Position.Left);
-		var shielded = enemies.m_LeftEnemies.Single();
-		shielded.m_RoundsAlive = 2;
+		Spawn(enemies, Position.Left, Position.Right, Position.Left);
+		var shielded = enemies.m_LeftEnemies[1];
+		enemies.m_LeftEnemies.ForEach(enemy => enemy.m_RoundsAlive = 2);
 		enemies.HandleHit(enemies.m_LeftEnemies);
 		Assert.Equal(1, shielded.m_Health);
 		Assert.Single(enemies.m_LeftEnemies);
 		enemies.HandleHit(enemies.m_LeftEnemies);
 		Assert.Empty(enemies.m_LeftEnemies);
-		Assert.Equal(1, Object.FindObjectOfType<GameProcessController>().m_EnemyKilled);
+		Assert.Equal(2, Object.FindObjectOfType<GameProcessController>().m_EnemyKilled);
 	}
 
 	[Fact]
