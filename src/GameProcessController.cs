@@ -219,7 +219,7 @@ public class GameProcessController : MonoBehaviour
     System.Collections.IEnumerator RoundsLoop()
     {
         // Counts rounds of this game only; it is local, so it restarts at zero on every StartGame.
-        int m_RoundsNumber = 0;
+        int roundsNumber = 0;
 
         while (!IsGameOver())
         {
@@ -230,7 +230,7 @@ public class GameProcessController : MonoBehaviour
                 yield return null;
             }
             // Первый раунд особенный потому что игрок его не может проиграть
-            if (m_RoundsNumber == 0)
+            if (roundsNumber == 0)
             {
                 m_Hands.ShowOnlyLeft();
                 yield return StartCoroutine(FirstRound());
@@ -242,10 +242,10 @@ public class GameProcessController : MonoBehaviour
             }
 
             yield return StartCoroutine(HandleRound());
-            m_RoundsNumber++;
+            roundsNumber++;
             m_Hands.HideHands();
             
-            UpdateTimeDecrease(m_RoundsNumber);
+            UpdateTimeDecrease(roundsNumber);
         }
     }
 
