@@ -326,8 +326,7 @@ public class GameProcessController : MonoBehaviour
     
     System.Collections.IEnumerator AutoPlay()
     {
-        float timeout = 0.5f;
-        // Autoplay moves every 0.2 seconds; the 0.5 value is not used.
+        // Autoplay moves every 0.2 seconds.
         float minimumTimeout = 0.2f;
         
         while (true)
