@@ -472,21 +472,21 @@ public class GameProcessController : MonoBehaviour
     public void MovePlayerLeft()
     {
         
-        var pos = m_Mountains.position;
+        var mountainsPosition = m_Mountains.position;
         // Layers tween to fixed offsets, not by a relative step, so repeated moves in one
         // direction stay put. Grass takes the opposite sign to sky and mountains.
-        pos.x = m_MountainsParallaxDelta;
+        mountainsPosition.x = m_MountainsParallaxDelta;
         // Parallax takes the player's attack time so the background and the strike finish
         // together.
-        m_Mountains.DOMove(pos, m_Player.m_AttackTime);
+        m_Mountains.DOMove(mountainsPosition, m_Player.m_AttackTime);
 
-        var pos1 = m_Grass.position;
-        pos1.x = -m_GrassParallaxDelta;
-        m_Grass.DOMove(pos1, m_Player.m_AttackTime);
+        var grassPosition = m_Grass.position;
+        grassPosition.x = -m_GrassParallaxDelta;
+        m_Grass.DOMove(grassPosition, m_Player.m_AttackTime);
 
-        var pos2 = m_Sky.position;
-        pos2.x = m_SkyParallaxDelta;
-        m_Sky.DOMove(pos2, m_Player.m_AttackTime);
+        var skyPosition = m_Sky.position;
+        skyPosition.x = m_SkyParallaxDelta;
+        m_Sky.DOMove(skyPosition, m_Player.m_AttackTime);
 
         m_Player.GoLeft();
         m_EnemiesController.OnMovePlayer();
@@ -494,17 +494,17 @@ public class GameProcessController : MonoBehaviour
 
     public void MovePlayerRight()
     {
-        var pos = m_Mountains.position;
-        pos.x = -m_MountainsParallaxDelta;
-        m_Mountains.DOMove(pos, m_Player.m_AttackTime);
+        var mountainsPosition = m_Mountains.position;
+        mountainsPosition.x = -m_MountainsParallaxDelta;
+        m_Mountains.DOMove(mountainsPosition, m_Player.m_AttackTime);
 
-        var pos1 = m_Grass.position;
-        pos1.x = m_GrassParallaxDelta;
-        m_Grass.DOMove(pos1, m_Player.m_AttackTime);
+        var grassPosition = m_Grass.position;
+        grassPosition.x = m_GrassParallaxDelta;
+        m_Grass.DOMove(grassPosition, m_Player.m_AttackTime);
 
-        var pos2 = m_Sky.position;
-        pos2.x = -m_SkyParallaxDelta;
-        m_Sky.DOMove(pos2, m_Player.m_AttackTime);
+        var skyPosition = m_Sky.position;
+        skyPosition.x = -m_SkyParallaxDelta;
+        m_Sky.DOMove(skyPosition, m_Player.m_AttackTime);
 
         m_Player.GoRight();
         m_EnemiesController.OnMovePlayer();
